@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class BBEditorController : MonoBehaviour {
+	
+	public BBEditorController() : base() {
+		
+	}
+	
+	void OnGUI() {
+		
+	}
+	
+}

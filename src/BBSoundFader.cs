@@ -1,0 +1,54 @@
+using UnityEngine;
+using System.Collections;
+
+
+/// <summary>
+/// fadeIn and fadeOut each start a new coroutine without stopping a running one.
+/// </summary>
+public class BBSoundFader : MonoBehaviour
+    {
+
+    public float fadeTime = 0.75f;
+    public float playVolume = 0.65f;
+
+    // Use this for initialization
+    public void fadeIn()
+        {
+			// Begins just above zero and then ramps up to playVolume over fadeTime.
+			audio.volume = 0.001f;
+        audio.Play();
+        StartCoroutine(crossfade(playVolume));
+        }
+    public void fadeOut()
+        {
+        StartCoroutine(crossfade(0.0f));
+        }
+
+	public void fadeToZero(float time)
+		{
+		float startPoint = audio.volume;
+		BBAnimationHelper.lerpMe (time, delegate (float lerpValue) {
+			audio.volume = Mathf.Lerp(startPoint, 0, lerpValue);
+			});
+		}
+
+
+    IEnumerator crossfade(float finalVolume) {
+        float t1 = Time.time;
+        float t2 = fadeTime  ;
+        float startcrossfade = (Time.time - t1) / t2;
+        float start = audio.volume;
+			while (startcrossfade <= 1.0f)
+				{
+            startcrossfade = (Time.time - t1) / t2;
+            audio.volume = Mathf.Lerp(start, finalVolume, startcrossfade);
+            yield return new WaitForSeconds(0.05f);
+				}
+        // Only a fade to exactly zero stops the source, so it doesn't keep playing silently.
+        if (finalVolume == 0.0f)
+			{
+            audio.Stop();
+			}
+        yield break;
+    }
+    }
