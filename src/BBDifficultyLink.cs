@@ -1,0 +1,8 @@
+using System.Collections;
+
+public class BBDifficultyLink : BBStoryLink
+	{
+	public BBDifficultyLink(Hashtable aRecord) : base(aRecord)
+		{
+		}
+	}

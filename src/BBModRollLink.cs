@@ -1,0 +1,8 @@
+using System.Collections;
+
+public class BBModRollLink : BBRollLink
+	{
+	public BBModRollLink(Hashtable aRecord) : base(aRecord)
+		{
+		}
+	}

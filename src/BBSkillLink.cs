@@ -1,0 +1,8 @@
+using System.Collections;
+
+public class BBSkillLink : BBStoryLink
+	{
+	public BBSkillLink(Hashtable aRecord) : base(aRecord)
+		{
+		}
+	}

@@ -1,0 +1,8 @@
+using System.Collections;
+
+public class BBTradeLink : BBStoryLink
+	{
+	public BBTradeLink(Hashtable aRecord) : base(aRecord)
+		{
+		}
+	}
