@@ -109,7 +109,7 @@ public class BBMapPan : MonoBehaviour {
 		
 		Vector3 touchLocation2 = new Vector3 (touchLocation.x, touchLocation.y, 0);
 		Vector3 dif = touchLocation2 - downLocation;
-		dif /= scaleObject.transform.localScale.x;
+		dif /= scaleObject.transform.localScale.x * scaleObject2.transform.localScale.x;
 		Vector3 pos  = movementTarget.transform.localPosition;
 		pos.x += dif.x;
 		pos.y += dif.y;
