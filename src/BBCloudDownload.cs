@@ -57,6 +57,7 @@ public class BBCloudDownload : MonoBehaviour {
 	}
 	
 	void downloadManifestForConfigSet(CloudConfigSet configSet) {
+		startProcessing(configSet.bookID);
 		string url = manifestURL(configSet) + "?p=" + System.DateTime.UtcNow.Ticks;
 		
 		Action<string, string> errorAction = delegate(string downloadID, string errorContent) {
@@ -225,7 +226,6 @@ public class BBCloudDownload : MonoBehaviour {
 		Debug.Log("language >" + lang + "<");
 		foreach (CloudConfigSet configSet in bookConfigSets) 
 		{
-			startProcessing(configSet.bookID);
 			string[] pieces = configSet.bookID.Split(new char[] {"."[0]});
 			if (lang == "en")//english user
   			{
