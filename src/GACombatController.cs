@@ -733,7 +733,7 @@ public class GACombatController : MonoBehaviour
 		if (this.player.vitality > 0) {
 			return false;
 		}
-		BBUIPopupPanel.sharedPopupPanel.setPopupContents (BBConfigManager.instance.stringForKey ("combat lose").Replace ("<insert>", this.currentEnemy ().name));
+		BBUIPopupPanel.sharedPopupPanel.setPopupContents (BBConfigManager.instance.stringForKey ("combat lose").Replace ("<insert>", this.currentEnemy ().combatantName));
 		BBUIPopupPanel.sharedPopupPanel.buttonCount = 1;
 		BBUIPopupPanel.sharedPopupPanel.setButtonLabel (0, BBConfigManager.instance.stringForKey ("combat lose ok"));
 		BBUIPopupPanel.sharedPopupPanel.setButtonAction (0, "finalTap", base.gameObject);
@@ -754,7 +754,7 @@ public class GACombatController : MonoBehaviour
 		if (this.storyLink.roundCount > this.roundCount) {
 			return false;
 		}
-		BBUIPopupPanel.sharedPopupPanel.setPopupContents (BBConfigManager.instance.stringForKey ("combat draw").Replace ("<insert>", this.currentEnemy ().name));
+		BBUIPopupPanel.sharedPopupPanel.setPopupContents (BBConfigManager.instance.stringForKey ("combat draw").Replace ("<insert>", this.currentEnemy ().combatantName));
 		BBUIPopupPanel.sharedPopupPanel.buttonCount = 1;
 		BBUIPopupPanel.sharedPopupPanel.setButtonLabel (0, BBConfigManager.instance.stringForKey ("combat draw ok"));
 		BBUIPopupPanel.sharedPopupPanel.setButtonAction (0, "finalTap", base.gameObject);
