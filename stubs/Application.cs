@@ -1,6 +1,6 @@
 // Stand-in for the engine's Application: reachability and the documents folder as the host sets
-// them, and level loads: the objects not kept by DontDestroyOnLoad go, and every one left is sent
-// OnLevelWasLoaded with the level's index.
+// them, and level loads: the objects not kept by DontDestroyOnLoad (itself or by a parent) go, and
+// every one left is sent OnLevelWasLoaded with the level's index.
 using System.Collections.Generic;
 using System.IO;
 
@@ -27,10 +27,15 @@ namespace UnityEngine
 			loadedLevelName = name;
 			loadedLevel = levels.IndexOf(name);
 			foreach (GameObject o in GameObject.all.ToArray())
-				if (!o.keepOnLoad)
+				if (!kept(o))
 					UnityHost.destroy(o);
 			foreach (GameObject o in GameObject.all.ToArray())
 				o.SendMessage("OnLevelWasLoaded", loadedLevel, SendMessageOptions.DontRequireReceiver);
+		}
+
+		static bool kept(GameObject o)
+		{
+			return o.keepOnLoad || (o.transform.parent != null && kept(o.transform.parent.gameObject));
 		}
 	}
 }
