@@ -33,7 +33,7 @@ public static class Program
 			}
 		}
 
-	private static BBStoryLink[] links(ReadingScene scene)
+	public static BBStoryLink[] links(ReadingScene scene)
 		{
 		return scene.game.section.tokenList.OfType<BBStoryLink> ().ToArray ();
 		}

@@ -41,7 +41,7 @@ static class World
 
 	public static void tap(ReadingScene scene, int linkNumber)
 	{
-		scene.layout.linkTapped(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OfType<BBStoryLink>(scene.game.section.tokenList))[linkNumber - 1]);
+		scene.layout.linkTapped(Program.links(scene)[linkNumber - 1]);
 		seconds(2);
 	}
 
