@@ -21,7 +21,11 @@ public static class Program
 			{
 			line = line.Trim ();
 			if (line.StartsWith ("b "))
-				scene.popup.buttons[int.Parse (line.Substring (2))].SendMessage ("OnClick");
+				{
+				// only a shown button of a shown popup can be pressed
+				if (int.TryParse (line.Substring (2), out int button) && button >= 0 && button < scene.popup.buttonCount && scene.popup.gameObject.activeSelf)
+					scene.popup.buttons[button].SendMessage ("OnClick");
+				}
 			else if (line.StartsWith ("t "))
 				scene.popup.input.text = line.Substring (2);
 			else if (int.TryParse (line, out int number) && number > 0 && number <= links (scene).Length)
