@@ -452,7 +452,7 @@ public class GACombatController : MonoBehaviour
 		this.currentDefender = this.enemy1;
 		this.playerCritical.SetActive (false);
 		this.enemyCritical.SetActive (false);
-		if (!this.enemyAttackPlayerFirst && this.proxy.vitality >= this.proxyMinVitality) {
+		if (!this.enemyAttackPlayerFirst && this.proxy.vitality > this.proxyMinVitality) {
 			this.currentAttacker = this.proxy;
 		}
 		if (this.enemy1.vitality < 1 && this.storyLink.enemies.Count > 1) {

@@ -9,7 +9,9 @@ public class CombatTests
 		"{'type':'combat','value':{'gameID':'f','link':'Rats','enemies':['a','b'],'proxies':['dog']}}," +
 		"{'type':'combat','value':{'gameID':'s','link':'Spar','enemies':['k'],'roundCount':1}}," +
 		"{'type':'combat','value':{'gameID':'g','link':'Ogre','enemies':['o']}}," +
-		"{'type':'turnto','value':{'link':'On','sectionID':2}}],'2':[{'type':'text','value':'End'}]}," +
+		"{'type':'turnto','value':{'link':'On','sectionID':2}}],'2':[{'type':'text','value':'End'}," +
+		"{'type':'config','configKey':'ga combat proxies','configValue':'dog'},{'type':'config','configKey':'ga combat enemy attacks player first','configValue':'no'}," +
+		"{'type':'config','configKey':'ga combat proxy min vitality','configValue':'2'},{'type':'combat','value':{'gameID':'w','link':'Wolf','enemies':['o']}}]}," +
 		"'gameObjects':[{'gameID':'a','name':'A','offense':1,'defense':1,'vitality':3},{'gameID':'b','name':'B','offense':1,'defense':1,'vitality':3}," +
 		"{'gameID':'k','name':'K','offense':1,'defense':6,'vitality':99},{'gameID':'o','name':'O','offense':2,'defense':2,'vitality':12}," +
 		"{'gameID':'dog','name':'Dog','offense':2,'defense':1}]," +
@@ -97,6 +99,18 @@ public class CombatTests
 		combat.enemy1.vitality = 3;
 		combat.proxy.vitality = 1;
 		Assert.Equal(new[] { "A attacks you.", "B attacks you.", "You attack A." }, turns(combat, 3));
+	}
+
+	[Fact]
+	public void aProxyThatFellBackAtItsMinimumNoLongerOpensTheRound()
+	{
+		ReadingScene scene = World.open(book);
+		World.tap(scene, 4);
+		World.tap(scene, 1);
+		GACombatController combat = scene.combat;
+		Assert.Equal("Dog attacks.", combat.rollStatusForAttack());
+		combat.proxy.vitality = 2;
+		Assert.Equal(new[] { "You attack O.", "O attacks you.", "You attack O." }, turns(combat, 3));
 	}
 
 	[Fact]
