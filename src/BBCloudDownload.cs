@@ -108,7 +108,7 @@ public class BBCloudDownload : MonoBehaviour {
 			return;
 		}
 		
-		if (needToLoadBookWithManifest(www.text, configSet))
+		if (!wasCancelled && needToLoadBookWithManifest(www.text, configSet))
 		{
 			if (firstDownload)
 			{
@@ -143,6 +143,11 @@ public class BBCloudDownload : MonoBehaviour {
 	
 	public void downloadJSONSucess(string downloadID, WWW www) {
 		CloudConfigSet set = configSetWithID(downloadID);
+		if (wasCancelled)
+		{
+			finishedProcessing(downloadID);
+			return;
+		}
 		
 		Debug.Log ("Successfully downloaded main file:" + downloadID);
 		
@@ -153,7 +158,7 @@ public class BBCloudDownload : MonoBehaviour {
 			string theFilename = BBSystemHelper.lastPathComponent (set.bookFilename);
 			List<string> filenames = BBSystemHelper.extractZipFile (set.bookFilename + ".zip", "ZIP_PASSWORD_PLACEHOLDER", BBSystemHelper.documentsDirectory());
 			
-			if (File.Exists (set.bookFilename))
+			if (File.Exists (set.bookFilename) && filenames.Count > 0)
 			{
 				File.Delete (set.bookFilename);
 			}
@@ -164,6 +169,11 @@ public class BBCloudDownload : MonoBehaviour {
 			}
 			File.Delete (set.bookFilename + ".zip");
 			Debug.Log ("unzip finished. " + downloadID);
+			if (filenames.Count == 0)
+			{
+				downloadJSONError(downloadID, "no file in the zip");
+				return;
+			}
 		}
 		else 
 		{

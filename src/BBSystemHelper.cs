@@ -50,25 +50,31 @@ public static class BBSystemHelper
 
 	/// <summary>
 	/// Extracts every file of the (password protected) zip into the folder and returns the paths
-	/// written, in the zip's order.
+	/// written, in the zip's order; a damaged zip gives those written before the damage.
 	/// </summary>
 	public static List<string> extractZipFile(string zipFile, string password, string folder)
 		{
 		List<string> written = new List<string>();
-		using (ZipFile zip = new ZipFile(zipFile))
+		try
 			{
-			zip.Password = password;
-			foreach (ZipEntry entry in zip)
+			using (ZipFile zip = new ZipFile(zipFile))
 				{
-				if (!entry.IsFile)
-					continue;
-				string path = Path.Combine(folder, entry.Name);
-				Directory.CreateDirectory(Path.GetDirectoryName(path));
-				using (Stream input = zip.GetInputStream(entry))
-				using (FileStream output = File.Create(path))
-					input.CopyTo(output);
-				written.Add(path);
+				zip.Password = password;
+				foreach (ZipEntry entry in zip)
+					{
+					if (!entry.IsFile)
+						continue;
+					string path = Path.Combine(folder, entry.Name);
+					Directory.CreateDirectory(Path.GetDirectoryName(path));
+					using (Stream input = zip.GetInputStream(entry))
+					using (FileStream output = File.Create(path))
+						input.CopyTo(output);
+					written.Add(path);
+					}
 				}
+			}
+		catch (ZipException)
+			{
 			}
 		return written;
 		}

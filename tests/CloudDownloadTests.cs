@@ -128,6 +128,14 @@ public class CloudDownloadTests
 		Assert.Equal(book, File.ReadAllText(docs + "/Second_external.txt"));
 		Assert.Equal("5_second.json", File.ReadAllText(docs + "/Second_manifest.txt"));
 		Assert.False(File.Exists(docs + "/Second_external.txt.zip"));
+
+		// a damaged zip keeps the old book, and its manifest is not saved
+		store.put("/books/Second/manifest.txt", "6_second.json");
+		store.put("/books/Second/6_second.json.zip", "damaged");
+		run(store, true, set("Second"));
+		Assert.Equal("complete", Seen.notes[^1]);
+		Assert.Equal(book, File.ReadAllText(docs + "/Second_external.txt"));
+		Assert.Equal("5_second.json", File.ReadAllText(docs + "/Second_manifest.txt"));
 	}
 
 	[Fact]
