@@ -121,7 +121,7 @@ public class BBHouseTortureRiddleLink : BBPopupLink {
 			
 			if (guessCount + 1 >= hint2GuessCount)
 			{
-				hintLine = hintLine.Replace ("<insert>", hint2);
+				hintLine = BBConfigManager.instance.stringForKey ("riddle hint").Replace ("<insert>", hint2);
 				content = riddleQuestion + "\n" + hintLine;
 			}			
 		}

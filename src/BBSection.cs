@@ -104,8 +104,7 @@ public class BBSection
 			// breaks at the start of pages. this is due to the moving-pagebreak
 			// feature, which shouldn't cause doubled breaks
 		bool firstTokenInSection = true;
-		// This flag is never cleared, so the pagebreak-before-first-link rule only depends on
-		// whether a pagebreak was already added.
+		// Cleared once the first link has tried moving the pagebreak, so later links never move it.
 		bool firstTokenAfterPageBreak = true;
 		bool insertPagebreakBeforeFirstLink = BBConfigManager.instance.boolForKey("insertPagebreakBeforeFirstLink");
 		bool alreadyHasInsertedPageBreak = false;
@@ -202,8 +201,10 @@ public class BBSection
 					if (firstTokenAfterPageBreak && insertPagebreakBeforeFirstLink
 						&& !alreadyHasInsertedPageBreak)
 						{
+						int tokenCount = tokenList.Count;
 						insertPageBreakAtLastParabreak();
-						alreadyHasInsertedPageBreak = true;
+						alreadyHasInsertedPageBreak = tokenList.Count > tokenCount;
+						firstTokenAfterPageBreak = false;
 						}
 					handleTurnto(record["value"] as Hashtable);
 					}

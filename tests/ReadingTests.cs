@@ -53,10 +53,15 @@ public class ReadingTests
 	public void movesThePagebreakBeforeTheFirstLinkOnlyWhenSet()
 	{
 		ReadingScene scene = World.open(@"{'sections': {'1': [{'type': 'text', 'value': 'a'}, {'type': 'parabreak'},
-			{'type': 'text', 'value': 'b'}, {'type': 'turnto', 'value': {'sectionID': 2}}]}}");
+			{'type': 'text', 'value': 'b'}, {'type': 'turnto', 'value': {'sectionID': 2}}],
+			'2': [{'type': 'turnto', 'value': {'sectionID': 1}}, {'type': 'pagebreak'}]}}");
 		Assert.DoesNotContain(scene.game.section.tokenList.OfType<Hashtable>(), t => "pagebreak".Equals(t["type"]));
 		BBConfigManager.instance.addTempConfigEntries(new Hashtable { { "insertPagebreakBeforeFirstLink", "true" } });
 		scene.game.loadSection(1);
+		Assert.Equal("pagebreak", ((Hashtable)scene.game.section.tokenList[1])["type"]);
+		// with no paragraph break before the first link, the section keeps its own pagebreak
+		BBConfigManager.instance.addTempConfigEntries(new Hashtable { { "insertPagebreakBeforeFirstLink", "true" } });
+		scene.game.loadSection(2);
 		Assert.Equal("pagebreak", ((Hashtable)scene.game.section.tokenList[1])["type"]);
 	}
 
@@ -115,6 +120,11 @@ public class ReadingTests
 		scene.game.loadSection(3);
 		World.tap(scene, 1);
 		Assert.Equal("What has keys but opens no locks?\nHint: It makes music.", scene.popup.contentsLabel.text);
+		BBHouseTortureRiddleLink riddle = (BBHouseTortureRiddleLink)Program.links(scene)[0];
+		riddle.hint2 = "It has black and white keys.";
+		riddle.hint2GuessCount = 1;
+		riddle.doPopup();
+		Assert.Equal("What has keys but opens no locks?\nHint: It has black and white keys.", scene.popup.contentsLabel.text);
 		Assert.Equal("Guess", scene.popup.buttonLabels[0].text);
 		Assert.Equal("type your guess here", scene.popup.input.defaultText);
 		scene.popup.input.text = " A Piano";
