@@ -190,8 +190,8 @@ public class BBSoundFX : MonoBehaviour {
 			{
 			Debug.Log("MUSIC SHOULD BE ON");
 			musicOn = true;
-			// Background music isn't started in scene 0 or while it is already playing.
-			if(!musicSourceBackground[_currMusicSource].audio.isPlaying && Application.loadedLevel>0)
+			// Background music isn't started in scene 0 or while it or combat music is playing.
+			if(!musicSourceBackground[_currMusicSource].audio.isPlaying && !musicSourceCombat[_currMusicSource].audio.isPlaying && Application.loadedLevel>0)
 				{
 				musicSourceBackground[_currMusicSource].fadeIn();
 				}

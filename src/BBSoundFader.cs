@@ -3,7 +3,7 @@ using System.Collections;
 
 
 /// <summary>
-/// fadeIn and fadeOut each start a new coroutine without stopping a running one.
+/// fadeIn and fadeOut each stop a running fade before starting their own.
 /// </summary>
 public class BBSoundFader : MonoBehaviour
     {
@@ -14,6 +14,7 @@ public class BBSoundFader : MonoBehaviour
     // Use this for initialization
     public void fadeIn()
         {
+        StopAllCoroutines();
 			// Begins just above zero and then ramps up to playVolume over fadeTime.
 			audio.volume = 0.001f;
         audio.Play();
@@ -21,6 +22,7 @@ public class BBSoundFader : MonoBehaviour
         }
     public void fadeOut()
         {
+        StopAllCoroutines();
         StartCoroutine(crossfade(0.0f));
         }
 

@@ -9,13 +9,13 @@ public class BBStandaloneSound : MonoBehaviour {
     }
 
     /// <summary>
-    /// Effects being off stops the source, and turning them on restarts it from the beginning.
+    /// Effects being off stops the source; with them on, a stopped source plays from the beginning.
     /// </summary>
     public void BBSoundSettingsChanged() {
         if (PlayerPrefs.GetInt("BBSoundEffectsOn",0)==0) {
             audio.Stop();
             return;
-        } else {
+        } else if (!audio.isPlaying) {
             audio.Play();
         }
     }

@@ -14,5 +14,10 @@ namespace UnityEngine
 		{
 			UnityHost.startCoroutine(this, routine);
 		}
+
+		public void StopAllCoroutines()
+		{
+			UnityHost.stopCoroutines(this);
+		}
 	}
 }

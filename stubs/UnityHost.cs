@@ -79,7 +79,7 @@ namespace UnityEngine
 						call(due.owner, due.methodName);
 				}
 				foreach (Routine routine in routines.ToArray())
-					if (ready(routine))
+					if (routines.Contains(routine) && ready(routine))
 						advance(routine);
 				Array.Copy(Input.mouseButtons, Input.lastMouseButtons, 3);
 			}
@@ -118,6 +118,11 @@ namespace UnityEngine
 			Routine routine = new Routine { owner = owner, body = body };
 			routines.Add(routine);
 			advance(routine);
+		}
+
+		internal static void stopCoroutines(MonoBehaviour owner)
+		{
+			routines.RemoveAll(routine => (object)routine.owner == owner);
 		}
 
 		internal static void invoke(MonoBehaviour owner, string methodName, float delay)

@@ -104,6 +104,7 @@ public class SoundTests : System.IDisposable
 		other.gameObject.AddComponent<AudioSource>().clip = new AudioClip("other", 60);
 		fx.bookMusic.Add(new MusicForBook { bookName = "Other" });
 		fx.musicSourceBackground.Add(other);
+		fx.musicSourceCombat.Add(fx.musicSourceCombat[0]);
 		BBGameController.instance.bookName = "Other";
 		post("BBSoundSettingsChanged");
 		World.seconds(1);
@@ -162,6 +163,11 @@ public class SoundTests : System.IDisposable
 		f.fadeOut();
 		World.seconds(1);
 		Assert.True(f.audio.volume == 0 && !f.audio.isPlaying);
+		f.fadeOut();
+		World.seconds(0.2f);
+		f.fadeIn();
+		World.seconds(1);
+		Assert.True(f.audio.volume == 0.65f && f.audio.isPlaying);
 	}
 
 	[Fact]
