@@ -96,6 +96,7 @@ public class GACombatController : MonoBehaviour
 		this.proxy.reset ();
 		this.playerDiceResults.reset ();
 		this.enemyDiceResults.reset ();
+		this.playerDiceResults.fitnessBonus = 0;
 		this.critical = false;
 		this.storyLink = theLink;
 		this.roundCount = 0;
@@ -226,7 +227,7 @@ public class GACombatController : MonoBehaviour
 	
 	/// <summary>
 	/// Each attack clears both result sets and the critical flag; the fitness bonus itself is
-	/// cleared at the end of defendDidFinishWithValues.
+	/// cleared at the end of defendDidFinishWithValues and when a battle starts.
 	/// </summary>
 	public void attackRoll ()
 	{
@@ -322,11 +323,12 @@ public class GACombatController : MonoBehaviour
 		if (this.checkLose ()) {
 			return;
 		}
+		// Win and loss are checked before the next turn is set up, the draw after it, so the draw
+		// comes once the last exchange of the final round is over.
+		this.setupNextRoundCombatants ();
 		if (this.checkDraw ()) {
 			return;
 		}
-		// Win, loss and draw are checked first so no next turn is set up after the battle ends.
-		this.setupNextRoundCombatants ();
 		BBUIPopupPanel.sharedPopupPanel.appendPopupContents ("\n" + this.rollStatusForAttack ());
 		this.addAttackButton ();
 		this.addFitnessButton ();
@@ -751,7 +753,7 @@ public class GACombatController : MonoBehaviour
 		if (this.storyLink.roundCount <= 0) {
 			return false;
 		}
-		if (this.storyLink.roundCount > this.roundCount) {
+		if (this.storyLink.roundCount >= this.roundCount) {
 			return false;
 		}
 		BBUIPopupPanel.sharedPopupPanel.setPopupContents (BBConfigManager.instance.stringForKey ("combat draw").Replace ("<insert>", this.currentEnemy ().combatantName));
@@ -805,6 +807,9 @@ public class GACombatController : MonoBehaviour
 	
 	public void BBItemWasUsedNotification ()
 	{
+		if (this.noPlayer) {
+			return;
+		}
 		BBInventoryItem lifeStatItem = this.character.firstItemOfType ("lifeStat");
 		this.player.vitality = lifeStatItem.quantity;
 		this.player.updateDisplay ();
@@ -812,10 +817,13 @@ public class GACombatController : MonoBehaviour
 	
 	/// <summary>
 	/// Writes combat vitality into the life stat before an item acts on it, clamped to 0;
-	/// BBItemWasUsedNotification then reads the result back.
+	/// BBItemWasUsedNotification then reads the result back. Without a player neither acts.
 	/// </summary>
 	public void BBItemWillBeUsedNotification ()
 	{
+		if (this.noPlayer) {
+			return;
+		}
 		BBInventoryItem lifeStatItem = this.character.firstItemOfType ("lifeStat");
 		lifeStatItem.resetQuantity (this.player.vitality);
 		if (lifeStatItem.quantity < 0) {
@@ -824,15 +832,17 @@ public class GACombatController : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Life stat gets the final vitality, clamped at 0; each fought enemy is recorded as a hidden
-	/// item named by its gameID.
+	/// Life stat gets the player's final vitality, clamped at 0, unless no player fought; each
+	/// fought enemy is recorded as a hidden item named by its gameID.
 	/// </summary>
 	public void applyResultsToCharacter ()
 	{
 		BBInventoryItem lifeStatItem = this.character.firstItemOfType ("lifeStat");
-		lifeStatItem.resetQuantity (this.player.vitality);
-		if (lifeStatItem.quantity < 0) {
-			lifeStatItem.resetQuantity (0);
+		if (!this.noPlayer) {
+			lifeStatItem.resetQuantity (this.player.vitality);
+			if (lifeStatItem.quantity < 0) {
+				lifeStatItem.resetQuantity (0);
+			}
 		}
 		BBInventoryItem item = new BBInventoryItem (this.enemy1GameID, "hidden", this.enemy1GameID);
 		this.character.pickupItem (item);

@@ -11,7 +11,8 @@ public class CombatTests
 		"{'type':'combat','value':{'gameID':'g','link':'Ogre','enemies':['o']}}," +
 		"{'type':'turnto','value':{'link':'On','sectionID':2}}],'2':[{'type':'text','value':'End'}," +
 		"{'type':'config','configKey':'ga combat proxies','configValue':'dog'},{'type':'config','configKey':'ga combat enemy attacks player first','configValue':'no'}," +
-		"{'type':'config','configKey':'ga combat proxy min vitality','configValue':'2'},{'type':'combat','value':{'gameID':'w','link':'Wolf','enemies':['o']}}]}," +
+		"{'type':'config','configKey':'ga combat proxy min vitality','configValue':'2'},{'type':'combat','value':{'gameID':'w','link':'Wolf','enemies':['o']}}," +
+		"{'type':'combat','value':{'gameID':'n','link':'Dog alone','enemies':['o'],'noPlayer':1}}]}," +
 		"'gameObjects':[{'gameID':'a','name':'A','offense':1,'defense':1,'vitality':3},{'gameID':'b','name':'B','offense':1,'defense':1,'vitality':3}," +
 		"{'gameID':'k','name':'K','offense':1,'defense':6,'vitality':99},{'gameID':'o','name':'O','offense':2,'defense':2,'vitality':12}," +
 		"{'gameID':'dog','name':'Dog','offense':2,'defense':1}]," +
@@ -114,13 +115,29 @@ public class CombatTests
 	}
 
 	[Fact]
+	public void aFightWithoutThePlayerLeavesTheLifeStat()
+	{
+		ReadingScene scene = World.open(book);
+		World.tap(scene, 4);
+		World.tap(scene, 2);
+		BBNotificationServer.instance.postNotification("BBItemWillBeUsedNotification");
+		BBNotificationServer.instance.postNotification("BBItemWasUsedNotification");
+		Assert.Equal(0, scene.combat.player.vitality);
+		scene.combat.applyResultsToCharacter();
+		Assert.Equal(40, scene.game.character.inventoryItem("life").quantity);
+	}
+
+	[Fact]
 	public void theRoundCountEndsTheFightInADraw()
 	{
 		ReadingScene scene = World.open(book);
 		PlayerPrefs.SetInt("BBQuickdiceOn", 1);
 		World.tap(scene, 2);
-		for (int i = 0; i < 2 && scene.popup.buttonLabels[0].text != "Continue"; i++)
-			World.press(scene, 0);
+		World.press(scene, 0);
+		World.press(scene, 0);
+		Assert.EndsWith("K attacks you.", popup(scene));
+		World.press(scene, 0);
+		World.press(scene, 0);
 		Assert.Equal("Neither you nor K can win this fight.", popup(scene));
 		World.press(scene, 0);
 		Assert.True(scene.game.character.carryingItem("sDRAW"));
