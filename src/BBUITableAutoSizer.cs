@@ -88,14 +88,14 @@ public class BBUITableAutoSizer : MonoBehaviour
 		padding.x += paddingToAdd * paddingFactor;
 
 		// Gaps wider than the cutoff mean there is room for another column, so one is added
-		// (capped at maxColumns) and the padding is measured again.
+		// (taken back when it passes maxColumns) and the padding is measured again.
 		if(padding.x > newColumnPaddingCutoff)
 		{
 			table.columns += 1;
 
 			if(table.columns > maxColumns)
 			{
-				table.columns = maxColumns;
+				table.columns -= 1;
 			}
 
 			table.Reposition();

@@ -13,6 +13,7 @@ public class BBUIWidgetFade : MonoBehaviour
 	
 	public void reset()
 	{
+		StopAllCoroutines();
 		Color theColor = theSprite.color;
 		theColor.a = 1;
 		theSprite.color = theColor;
@@ -27,8 +28,8 @@ public class BBUIWidgetFade : MonoBehaviour
 	{
 		float fStartTime = Time.time;
 		float fLerpLength = time; // Set to how many seconds you want the lerp to take
-		// A zero time divides by zero, so the loop never runs and the alpha is left unchanged.
-		float fCurrLerp = (Time.time - fStartTime) / fLerpLength;	
+		// A zero time takes the fraction straight past 1, so the alpha goes to zero at once.
+		float fCurrLerp = 0;
 	
 		
 		Color currentColor = theSprite.color;
@@ -38,7 +39,7 @@ public class BBUIWidgetFade : MonoBehaviour
 		// alpha to zero.
 		while ( fCurrLerp <= 1.0f )
 		{
-			fCurrLerp = (Time.time - fStartTime) / fLerpLength;	
+			fCurrLerp = fLerpLength > 0 ? (Time.time - fStartTime) / fLerpLength : float.PositiveInfinity;
 			
 			currentColor.a = Mathf.Lerp( startAlpha, 0.0f, fCurrLerp  );
 

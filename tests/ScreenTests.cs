@@ -162,7 +162,7 @@ public class ScreenTests
 		Assert.Equal((768 - 480) / 5f * 0.9f, sizer.table.padding.x, 3);
 		sizer = table(1024, 768, 100, 4);
 		UnityHost.step();
-		Assert.Equal(4, sizer.table.columns);
+		Assert.Equal(5, sizer.table.columns);
 	}
 
 	[Fact]
