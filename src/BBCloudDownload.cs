@@ -302,8 +302,7 @@ public class BBCloudDownload : MonoBehaviour {
 	
 	public string manifestURL(CloudConfigSet configSet) {
 		string bookID = configSet.bookID;
-		string manifestURL__ = bookURL + bookID + "/manifest.txt";
-		return manifestURL__;
+		return bookURL + bookID + "/manifest.txt";
 	}	
 	
 	public void closeProgressBar() {
