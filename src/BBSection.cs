@@ -432,15 +432,15 @@ public class BBSection
 			if (leftSideAlign&&(tokenList.Count > 0)&&(tokenList[tokenList.Count-1].GetType()==typeof(string)))
 				{
 				// attach "'s"
-				string red = tokenList[tokenList.Count-1] as string;
-				string s1 = red.Substring(red.Length-1,1);
-				if (s1 == "'")
+				string lastToken = tokenList[tokenList.Count-1] as string;
+				string lastLetter = lastToken.Substring(lastToken.Length-1,1);
+				if (lastLetter == "'")
 					{
 					if (appendToLastWord(token))
 						continue;
 					}
 
-				else if (s1 == "\"")
+				else if (lastLetter == "\"")
 					{
 					if (appendToLastWord(token))
 						continue;
@@ -539,7 +539,7 @@ public class BBSection
 	link.delegateAction = string.Empty;
 	handleLink (link);
 	if (!filterIsActive)
-		exits.Add (link as BBStoryLink);
+		exits.Add (link);
 	}
 
 	public void handleSpecial (Hashtable record)
