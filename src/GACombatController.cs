@@ -771,14 +771,14 @@ public class GACombatController : MonoBehaviour
 	/// </summary>
 	public string finalSoundName ()
 	{
-		string text = "combat lose sound";
+		string soundKey = "combat lose sound";
 		if (this.didWin) {
-			text = "combat win sound";
+			soundKey = "combat win sound";
 		}
-		if (BBConfigManager.instance.stringForKey (text) == null) {
+		if (BBConfigManager.instance.stringForKey (soundKey) == null) {
 			return null;
 		}
-		string[] soundNames = BBConfigManager.instance.stringArrayForKey (text);
+		string[] soundNames = BBConfigManager.instance.stringArrayForKey (soundKey);
 		int soundIndex = UnityEngine.Random.Range (0, soundNames.Length);
 		return soundNames [soundIndex];
 	}
@@ -789,14 +789,14 @@ public class GACombatController : MonoBehaviour
 	public void finalTap ()
 	{
 		this.diceThrower.reset ();
-		string text = this.finalSoundName ();
+		string soundName = this.finalSoundName ();
 		GameObject soundFX = GameObject.Find ("SoundFX");
-		if (text != null && soundFX != null) {
-			soundFX.SendMessage ("playSoundWithName", text, SendMessageOptions.DontRequireReceiver);
+		if (soundName != null && soundFX != null) {
+			soundFX.SendMessage ("playSoundWithName", soundName, SendMessageOptions.DontRequireReceiver);
 		}
 		base.SendMessage ("hideCombatSheet", SendMessageOptions.DontRequireReceiver);
-		BBMasterLayout component = GameObject.FindGameObjectWithTag ("masterLayout").GetComponent<BBMasterLayout> ();
-		component.rollDidComplete ();
+		BBMasterLayout masterLayout = GameObject.FindGameObjectWithTag ("masterLayout").GetComponent<BBMasterLayout> ();
+		masterLayout.rollDidComplete ();
 		this.applyResultsToCharacter ();
 		BBNotificationServer.instance.postNotification ("BBCrossfadeToBackground");
 		BBNotificationServer.instance.removeObserver (base.gameObject, "BBItemWasUsedNotification");
