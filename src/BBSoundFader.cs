@@ -36,14 +36,13 @@ public class BBSoundFader : MonoBehaviour
 
 
     IEnumerator crossfade(float finalVolume) {
-        float t1 = Time.time;
-        float t2 = fadeTime  ;
-        float startcrossfade = (Time.time - t1) / t2;
+        float startTime = Time.time;
+        float progress = (Time.time - startTime) / fadeTime;
         float start = audio.volume;
-			while (startcrossfade <= 1.0f)
+			while (progress <= 1.0f)
 				{
-            startcrossfade = (Time.time - t1) / t2;
-            audio.volume = Mathf.Lerp(start, finalVolume, startcrossfade);
+            progress = (Time.time - startTime) / fadeTime;
+            audio.volume = Mathf.Lerp(start, finalVolume, progress);
             yield return new WaitForSeconds(0.05f);
 				}
         // Only a fade to exactly zero stops the source, so it doesn't keep playing silently.
