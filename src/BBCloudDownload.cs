@@ -301,8 +301,7 @@ public class BBCloudDownload : MonoBehaviour {
 	}
 	
 	public string manifestURL(CloudConfigSet configSet) {
-		string bookID = configSet.bookID;
-		return bookURL + bookID + "/manifest.txt";
+		return bookURL + configSet.bookID + "/manifest.txt";
 	}	
 	
 	public void closeProgressBar() {
