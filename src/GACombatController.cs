@@ -580,18 +580,18 @@ public class GACombatController : MonoBehaviour
 	
 	public void defenderWasMissed ()
 	{
-		string text = string.Empty;
+		string status = string.Empty;
 		if (this.currentDefender == this.player) {
-			text = BBConfigManager.instance.stringForKey ("combat player miss");
-			BBUIPopupPanel.sharedPopupPanel.setPopupContents (text.Replace ("<insert>", this.currentDefender.combatantName));
+			status = BBConfigManager.instance.stringForKey ("combat player miss");
+			BBUIPopupPanel.sharedPopupPanel.setPopupContents (status.Replace ("<insert>", this.currentDefender.combatantName));
 			return;
 		}
 		if (this.currentDefender == this.proxy) {
-			text = BBConfigManager.instance.stringForKey ("combat proxy miss");
+			status = BBConfigManager.instance.stringForKey ("combat proxy miss");
 		} else {
-			text = BBConfigManager.instance.stringForKey ("combat enemy miss");
+			status = BBConfigManager.instance.stringForKey ("combat enemy miss");
 		}
-		BBUIPopupPanel.sharedPopupPanel.setPopupContents (text.Replace ("<insert>", this.currentDefender.combatantName));
+		BBUIPopupPanel.sharedPopupPanel.setPopupContents (status.Replace ("<insert>", this.currentDefender.combatantName));
 	}
 	
 	public void clearIndicators ()
