@@ -157,8 +157,14 @@ public class BBCloudDownload : MonoBehaviour {
 			BBSystemHelper.writeDataToFile (set.bookFilename + ".zip", www.bytes, false);
 			string theFilename = BBSystemHelper.lastPathComponent (set.bookFilename);
 			List<string> filenames = BBSystemHelper.extractZipFile (set.bookFilename + ".zip", "ZIP_PASSWORD_PLACEHOLDER", BBSystemHelper.documentsDirectory());
+			File.Delete (set.bookFilename + ".zip");
+			if (filenames.Count == 0)
+			{
+				downloadJSONError(downloadID, "no file in the zip");
+				return;
+			}
 			
-			if (File.Exists (set.bookFilename) && filenames.Count > 0)
+			if (File.Exists (set.bookFilename))
 			{
 				File.Delete (set.bookFilename);
 			}
@@ -167,13 +173,7 @@ public class BBCloudDownload : MonoBehaviour {
 			{
 				File.Move (filenames[0], set.bookFilename);
 			}
-			File.Delete (set.bookFilename + ".zip");
 			Debug.Log ("unzip finished. " + downloadID);
-			if (filenames.Count == 0)
-			{
-				downloadJSONError(downloadID, "no file in the zip");
-				return;
-			}
 		}
 		else 
 		{
