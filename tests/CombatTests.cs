@@ -132,6 +132,7 @@ public class CombatTests
 	{
 		ReadingScene scene = World.open(book);
 		PlayerPrefs.SetInt("BBQuickdiceOn", 1);
+		Random.InitState(3);
 		World.tap(scene, 2);
 		World.press(scene, 0);
 		World.press(scene, 0);
